@@ -333,5 +333,123 @@ private string eff_stage =
             initChat(chatp9, 5, 482, 496, 482, 496);
             initChat(chatp10, 5, 288, 302, 288, 302);
         }
+
+        #region Windows Form Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.chatp1 = new System.Windows.Forms.Panel();
+            this.chatp2 = new System.Windows.Forms.Panel();
+            this.chatp3 = new System.Windows.Forms.Panel();
+            this.chatp4 = new System.Windows.Forms.Panel();
+            this.chatp5 = new System.Windows.Forms.Panel();
+            this.chatp6 = new System.Windows.Forms.Panel();
+            this.chatp7 = new System.Windows.Forms.Panel();
+            this.chatp8 = new System.Windows.Forms.Panel();
+            this.chatp9 = new System.Windows.Forms.Panel();
+            this.chatp10 = new System.Windows.Forms.Panel();
+            this.SuspendLayout();
+            // 
+            // chatp1
+            // 
+            this.chatp1.Location = new System.Drawing.Point(12, 12);
+            this.chatp1.Name = "chatp1";
+            this.chatp1.Size = new System.Drawing.Size(430, 165);
+            this.chatp1.TabIndex = 0;
+            // 
+            // chatp2
+            // 
+            this.chatp2.Location = new System.Drawing.Point(454, 12);
+            this.chatp2.Name = "chatp2";
+            this.chatp2.Size = new System.Drawing.Size(430, 165);
+            this.chatp2.TabIndex = 1;
+            // 
+            // chatp3
+            // 
+            this.chatp3.Location = new System.Drawing.Point(12, 189);
+            this.chatp3.Name = "chatp3";
+            this.chatp3.Size = new System.Drawing.Size(430, 165);
+            this.chatp3.TabIndex = 2;
+            // 
+            // chatp4
+            // 
+            this.chatp4.Location = new System.Drawing.Point(454, 189);
+            this.chatp4.Name = "chatp4";
+            this.chatp4.Size = new System.Drawing.Size(430, 165);
+            this.chatp4.TabIndex = 3;
+            // 
+            // chatp5
+            // 
+            this.chatp5.Location = new System.Drawing.Point(12, 366);
+            this.chatp5.Name = "chatp5";
+            this.chatp5.Size = new System.Drawing.Size(430, 165);
+            this.chatp5.TabIndex = 4;
+            // 
+            // chatp6
+            // 
+            this.chatp6.Location = new System.Drawing.Point(454, 366);
+            this.chatp6.Name = "chatp6";
+            this.chatp6.Size = new System.Drawing.Size(430, 165);
+            this.chatp6.TabIndex = 5;
+            // 
+            // chatp7
+            // 
+            this.chatp7.Location = new System.Drawing.Point(12, 543);
+            this.chatp7.Name = "chatp7";
+            this.chatp7.Size = new System.Drawing.Size(430, 165);
+            this.chatp7.TabIndex = 6;
+            // 
+            // chatp8
+            // 
+            this.chatp8.Location = new System.Drawing.Point(454, 543);
+            this.chatp8.Name = "chatp8";
+            this.chatp8.Size = new System.Drawing.Size(430, 165);
+            this.chatp8.TabIndex = 7;
+            // 
+            // chatp9
+            // 
+            this.chatp9.Location = new System.Drawing.Point(12, 720);
+            this.chatp9.Name = "chatp9";
+            this.chatp9.Size = new System.Drawing.Size(430, 165);
+            this.chatp9.TabIndex = 8;
+            // 
+            // chatp10
+            // 
+            this.chatp10.Location = new System.Drawing.Point(454, 720);
+            this.chatp10.Name = "chatp10";
+            this.chatp10.Size = new System.Drawing.Size(430, 165);
+            this.chatp10.TabIndex = 9;
+            // 
+            // Main
+            // 
+            this.ClientSize = new System.Drawing.Size(896, 897);
+            this.Controls.Add(this.chatp10);
+            this.Controls.Add(this.chatp9);
+            this.Controls.Add(this.chatp8);
+            this.Controls.Add(this.chatp7);
+            this.Controls.Add(this.chatp6);
+            this.Controls.Add(this.chatp5);
+            this.Controls.Add(this.chatp4);
+            this.Controls.Add(this.chatp3);
+            this.Controls.Add(this.chatp2);
+            this.Controls.Add(this.chatp1);
+            this.Name = "Main";
+            this.Text = "Main";
+            this.ResumeLayout(false);
+
+        }
+
+        #endregion
+
+        private System.Windows.Forms.Panel chatp1;
+        private System.Windows.Forms.Panel chatp2;
+        private System.Windows.Forms.Panel chatp3;
+        private System.Windows.Forms.Panel chatp4;
+        private System.Windows.Forms.Panel chatp5;
+        private System.Windows.Forms.Panel chatp6;
+        private System.Windows.Forms.Panel chatp7;
+        private System.Windows.Forms.Panel chatp8;
+        private System.Windows.Forms.Panel chatp9;
+        private System.Windows.Forms.Panel chatp10;
     }
 }
